@@ -125,7 +125,8 @@ namespace HelpDeskInstaller
                     Process[] prevProcess = System.Diagnostics.Process.GetProcessesByName(procName);
                     HelpDeskInstallerLog.WriteLogFile("Process Exename [" + procName + "]");
                     // The list always includes this process. Only an entry with a different Id
-                    // means another copy is running.
+                    // that started earlier means another copy is running, so of two copies
+                    // started together the later one closes and the earlier one keeps running.
                     if (prevProcess.Length > 0)
                     {
                         foreach (var item in prevProcess)
@@ -133,7 +134,7 @@ namespace HelpDeskInstaller
                             Process currentProcess = System.Diagnostics.Process.GetCurrentProcess();
                             HelpDeskInstallerLog.WriteLogFile("prevProcess.Id =" + item.Id.ToString());
                             HelpDeskInstallerLog.WriteLogFile("currentProcess.Id = " + currentProcess.Id.ToString());
-                            if (item.Id != currentProcess.Id)
+                            if ((item.Id != currentProcess.Id) && (item.StartTime < currentProcess.StartTime))
                             {
                                 currentProcess.Kill();
                                 HelpDeskInstallerLog.WriteLogFile("Already one Process running so closing new Process");

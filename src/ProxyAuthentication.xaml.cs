@@ -167,6 +167,7 @@ namespace HelpDeskInstaller
             {
                 App.Proxyusername = ProxyuserName.Text.ToString();
                 App.Proxypassword = ProxyPassword.Password.ToString();
+                System.Windows.Input.Mouse.OverrideCursor = null;
                 DialogResult = true;
                 this.Close();
             }//close if
@@ -188,7 +189,8 @@ namespace HelpDeskInstaller
             EmptyError.Visibility = System.Windows.Visibility.Hidden;
         }
         /// <summary>
-        /// OverrideCursor applies to the whole application, so MouseLeave must put the arrow back.
+        /// OverrideCursor applies to the whole application, so MouseLeave must put the arrow back,
+        /// and OK clears it before the dialog closes.
         /// Nothing changes while the window shows the wait cursor.
         /// </summary>
         private void ProxyOk_MouseEnter(object sender, MouseEventArgs e)

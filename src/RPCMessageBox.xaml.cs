@@ -17,24 +17,27 @@ namespace HelpDeskInstaller
             InitializeComponent();
             rpcLabel.Text = displayString;
 
-            headingLabel.Content = "HelpDesk Confirmation";
+            headingLabel.Content = string.IsNullOrEmpty(header) ? "HelpDesk Confirmation" : header;
            
           
         }
         private void rpcMsgOk_Click(object sender, RoutedEventArgs e)
         {
+            System.Windows.Input.Mouse.OverrideCursor = null;
             DialogResult = true;
             Close();
         }
 
         private void rpcMsgCancel_Click(object sender, RoutedEventArgs e)
         {
+            System.Windows.Input.Mouse.OverrideCursor = null;
             DialogResult = false;
             Close();
         }
 
         /// <summary>
-        /// OverrideCursor is application-wide, so the matching MouseLeave resets it to the arrow.
+        /// OverrideCursor is application-wide, so the matching MouseLeave resets it to the arrow,
+        /// and a click clears it before the box closes.
         /// </summary>
         private void rpcMsgCancel_MouseEnter(object sender, MouseEventArgs e)
         {
