@@ -87,7 +87,7 @@ namespace HelpDeskInstaller
             }
             catch (Exception Ex)
             {
-                HelpDeskInstallerLog.WriteLogFile("Exception @ Application_DispatcherUnhandledException [" + Ex.InnerException.Message.ToString() + "]");
+                HelpDeskInstallerLog.WriteLogFile("Exception @ Application_DispatcherUnhandledException [" + Ex.InnerException.Message + "]");
             }
         }
         

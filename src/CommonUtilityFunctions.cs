@@ -16,7 +16,7 @@ namespace HelpDeskInstaller
 
             RPCMessageBox msgBox = new RPCMessageBox(displayString, displayType, header);
             msgBox.ShowInTaskbar = false;
-            if ((parent == null) || ((parent != null) && parent.IsVisible))
+            if ((parent == null) || parent.IsVisible)
             {
                 msgBox.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                 msgBox.ShowInTaskbar = true;

@@ -18,7 +18,7 @@ namespace HelpDeskInstaller
             EmptyError.Visibility = System.Windows.Visibility.Hidden;
             GetProxyFromIE(ref App.servertext, ref App.porttext);
             ProxyHeaderTB.Text = "The proxy " + App.servertext + ":" + App.porttext + " requires a username and password.";
-            HelpDeskInstallerLog.WriteLogFile("ProxyAuthentication :" + ProxyHeaderTB.Text.ToString());
+            HelpDeskInstallerLog.WriteLogFile("ProxyAuthentication :" + ProxyHeaderTB.Text);
         }
         /// <summary>
         /// Trims backslashes from both ends of each part and matches the hive name
@@ -31,10 +31,9 @@ namespace HelpDeskInstaller
             RegistryKey registryBase = null;
             try
             {
-                char[] array = new char[1] { '\\' };
-                strPredefinedKey = strPredefinedKey.Trim(array);
-                strKeyName = strKeyName.Trim(array);
-                strValueName = strValueName.Trim(array);
+                strPredefinedKey = strPredefinedKey.Trim('\\');
+                strKeyName = strKeyName.Trim('\\');
+                strValueName = strValueName.Trim('\\');
                 if (strPredefinedKey.ToUpper() == "HKEY_CURRENT_USER")
                 {
                     registryBase = Registry.CurrentUser;
@@ -103,9 +102,8 @@ namespace HelpDeskInstaller
                 if (objValue != null)
                 {
                     // A non-numeric ProxyEnable throws here, and the catch returns false.
-                    if ((Convert.ToInt32(objValue.ToString()) != 0) && (Convert.ToInt32(objValue.ToString()) > 0))
+                    if (Convert.ToInt32(objValue.ToString()) > 0)
                     {
-                        objValue = null;
                         objValue = ReadFromRegistry("HKEY_CURRENT_USER", @"Software\Microsoft\Windows\CurrentVersion\Internet Settings", "ProxyServer");
                         if (objValue == null)
                         {
@@ -162,11 +160,11 @@ namespace HelpDeskInstaller
         /// </summary>
         private void ProxyOk_Click(object sender, RoutedEventArgs e)
         {
-            if ((!string.IsNullOrEmpty(ProxyuserName.Text.ToString())) &&
-                 (!string.IsNullOrEmpty(ProxyPassword.Password.ToString())))
+            if ((!string.IsNullOrEmpty(ProxyuserName.Text)) &&
+                 (!string.IsNullOrEmpty(ProxyPassword.Password)))
             {
-                App.Proxyusername = ProxyuserName.Text.ToString();
-                App.Proxypassword = ProxyPassword.Password.ToString();
+                App.Proxyusername = ProxyuserName.Text;
+                App.Proxypassword = ProxyPassword.Password;
                 System.Windows.Input.Mouse.OverrideCursor = null;
                 DialogResult = true;
                 this.Close();
