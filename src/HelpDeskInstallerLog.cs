@@ -11,7 +11,7 @@ namespace HelpDeskInstaller
     /// </summary>
     public class HelpDeskInstallerLog
     {
-        public static void WriteLogFile(string sExceptionName)
+        public static void WriteLogFile(string sLogMessage)
         {
             try
             {
@@ -76,7 +76,7 @@ namespace HelpDeskInstaller
                     string line = "Data Time: "
                                 + DateTime.Now.ToString("MM-dd-yyyy hh:mm:ss.fff tt")
                                 + " --> "
-                                + sExceptionName;
+                                + sLogMessage;
                     sw.WriteLine(line);
 
 
